@@ -1,0 +1,58 @@
+using UnityEngine;
+using Mirror;
+
+//Adapted from Mirror's Firing Projectiles Online Tutorial: https://mirror-networking.gitbook.io/docs/guides/gameplay/firing-projectiles-online
+public class PlayerFire : NetworkBehaviour
+{
+    [SerializeField]
+    // Need reference to the bullet prefab
+    private GameObject bulletPrefab;
+    [SerializeField]
+    // Need to know where we spawn the bullet
+    private Transform bulletSpawnPoint;
+    // the fire rate is used to see how often the player can shoot
+    private float fireRate = 1f;
+    // To keep track of last time a player shot
+    private float lastFireTime;
+
+    /// <summary>
+    /// Runs only on the server; clients skip this Update, so mouse input is read on the server's
+    /// machine.
+    /// </summary>
+    [Server]
+    void Update()
+    {
+        // Shooting in update
+        if (Input.GetMouseButtonDown(0)) {
+            SpawnBullet();
+        }
+
+        // Set every frame, not just when firing, so fireRate never limits shooting.
+        lastFireTime = Time.time;
+    }
+
+    [Server]
+    private void SpawnBullet()
+    {
+        Debug.Log("CLICK");
+        // make sure we can only control the specific player
+        if (!hasAuthority)
+        {
+            Debug.Log("No authority");
+            return;
+        }
+        Debug.Log($"Has authority  {connectionToClient.clientOwnedObjects}");
+
+        // creates the prefab on every client
+        GameObject bullet = Instantiate(
+            bulletPrefab,
+            bulletSpawnPoint.position,
+            Quaternion.identity
+            );
+        bullet.transform.rotation = bulletSpawnPoint.transform.rotation;
+
+        // Passing connectionToClient gives the owning client authority over the bullet.
+        NetworkServer.Spawn(bullet, connectionToClient);
+    }
+
+}

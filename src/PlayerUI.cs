@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder for per-player interface logic.
+/// </summary>
+public class PlayerUI : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
