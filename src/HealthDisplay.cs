@@ -39,17 +39,20 @@ public class HealthDisplay : NetworkBehaviour
 
     void Awake()
     {
+        health.ClientOnHealthUpdated += HandleHealthUpdated;
     }
 
     private void OnDestroy()
     {
+        health.ClientOnHealthUpdated -= HandleHealthUpdated;
     }
 
     /// <summary>
-    /// Takes current and maximum health, for example 3 of 10, and currently changes nothing on
-    /// screen.
+    /// Takes current and maximum health, for example 3 of 10.
     /// </summary>
     public void HandleHealthUpdated(int currentHealth, int maxHealth)
     {
+        healthBarImage.fillAmount = (float)currentHealth / maxHealth;
+        hpText.text = $"{currentHealth}/{maxHealth}";
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,7 +10,10 @@ using Xunit;
 public class JobTests
 {
     private static GameObject Player => GameObject.FindGameObjectsWithTag("Player").Single();
+    private static GameObject[] Bullets => GameObject.FindGameObjectsWithTag("Bullet");
     private static GameObject[] Enemies => GameObject.FindGameObjectsWithTag("Enemy");
+    private static GameObject[] Pickups => GameObject.FindGameObjectsWithTag("Pickup");
+    private static Gun HeldGun => Program.Get<Gun>(Player.GetComponent<ShootBullets>(), "activeGun");
 
     private static MyNetworkManager Host()
     {
@@ -79,5 +83,141 @@ public class JobTests
         Near(new Vector3(0, -1, 0), Camera.main.transform.forward);
         Assert.True(Camera.main.orthographic);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
+    }
+
+    [Fact]
+    public void ClickFiresTheHeldGunByItsRateAndMagazine()
+    {
+        Host();
+        Gun pistol = HeldGun;
+        Vector3 spawnPoint = pistol.bulletSpawnPoints[0].transform.position;
+        Run("Mouse0");
+        GameObject bullet = Assert.Single(Bullets);
+        // Sooner than timeBetweenShots: no shot
+        Run("Mouse0", "4");
+        Assert.Single(Bullets);
+        Near(spawnPoint + Vector3.forward, bullet.transform.position);
+
+        for (int shot = 0; shot < 11; shot++)
+        {
+            Run("12", "Mouse0");
+        }
+        Assert.Equal(0, pistol.shotsLeft);
+        Run("13", "Mouse0");
+        Assert.DoesNotContain(Bullets, b => b.transform.position.ToString() == spawnPoint.ToString());
+        Run("30");
+        Assert.Equal(0, pistol.shotsLeft);
+        Run("6");
+        Assert.Equal(12, pistol.shotsLeft);
+    }
+
+    [Fact]
+    public void BulletsWoundEnemiesUntilTheyAreGoneAndPassThroughEachOther()
+    {
+        Host();
+        Run("50");
+        GameObject enemy = Assert.Single(Enemies);
+        enemy.transform.position = new Vector3(0, 1, 4);
+        HealthDisplay display = enemy.GetComponent<HealthDisplay>();
+        Run("Mouse0", "20");
+        Assert.Equal("9/10", display.hpText.text);
+        Assert.Equal(0.9f, display.healthBarImage.fillAmount);
+        Assert.Empty(Bullets);
+        for (int shot = 0; shot < 9; shot++)
+        {
+            Run("Mouse0", "12");
+        }
+        Run("20");
+        Assert.True(enemy == null);
+
+        Bullet prefab = Program.Get<Bullet>(Player.GetComponent<ShootBullets>(), "bulletPrefab");
+        UnityEngine.Object.Instantiate(prefab, Vector3.up * 5, Quaternion.identity);
+        UnityEngine.Object.Instantiate(prefab, Vector3.up * 5, Quaternion.identity);
+        Run("1");
+        Assert.Equal(2, Bullets.Length);
+    }
+
+    [Fact]
+    public void FInRangeOfAPickupSwapsItForTheHeldGun()
+    {
+        Host();
+        ShootBullets shooter = Player.GetComponent<ShootBullets>();
+        Run("F");
+        Assert.Equal(0, shooter.activeGunNbr);
+        Assert.Single(Pickups);
+
+        Run("40 Vertical 1", "F");
+        Assert.Equal(1, shooter.activeGunNbr);
+        Gun shotgun = HeldGun;
+        Assert.Equal(2, shotgun.shotsLeft);
+        GunPickup pistol = Assert.Single(Pickups).GetComponent<GunPickup>();
+        Assert.Equal(0, pistol.gunNbr);
+        Near(Player.GetComponent<Pickup>().throwPoint.position, pistol.transform.position);
+        // The new gun rides in the hand and fires from its three spawn points.
+        Run("Mouse X 45, Mouse0");
+        Near(Program.Get<Transform>(shooter, "hand").position, shotgun.transform.position);
+        Assert.Equal(3, Bullets.Length);
+    }
+
+    [Fact]
+    public void TheSpawnerSendsAnEnemyEachSecondThatLastsTenSeconds()
+    {
+        Host();
+        Run("49");
+        Assert.Empty(Enemies);
+        Run("1");
+        GameObject first = Assert.Single(Enemies);
+        Assert.InRange(first.transform.position.x, -4, 4);
+        Assert.InRange(first.transform.position.z, 16, 24);
+        Run("495");
+        Assert.True(first != null);
+        Run("6");
+        Assert.True(first == null);
+        Assert.Equal(10, Enemies.Length);
+    }
+
+    [Fact]
+    public void EarlierPlayerMovementMovesThroughCmdMoveAndTakesTheCamera()
+    {
+        MyNetworkManager manager = Program.Build();
+        GameObject prefab = manager.playerPrefab;
+        PlayerCamera playerCamera = prefab.GetComponent<PlayerCamera>();
+        PlayerMovement movement = prefab.AddComponent<PlayerMovement>();
+        movement.playerBody = Program.Get<Transform>(playerCamera, "playerBody");
+        movement.groundCheck = prefab.GetComponent<MovePlayer>().groundCheck;
+        movement.groundMask = 1 << 8;
+        Program.Set(movement, "camPos", Program.Get<Transform>(playerCamera, "camPos").gameObject);
+        manager.StartHost();
+        Near(Program.Get<GameObject>(Player.GetComponent<PlayerMovement>(), "camPos").transform.position, Camera.main.transform.position);
+        // MovePlayer's 6 and PlayerMovement's 12 units a second
+        Run("50 Vertical 1");
+        Near(new Vector3(0, 1, 18), Player.transform.position);
+    }
+
+    [Fact]
+    public void EarlierFiringScriptsMakeOneBulletEachForTheOwnerOnly()
+    {
+        MyNetworkManager manager = Program.Build();
+        GameObject prefab = manager.playerPrefab;
+        Bullet bullet = Program.Get<Bullet>(prefab.GetComponent<ShootBullets>(), "bulletPrefab");
+        Program.Set(prefab.AddComponent<MyNetworkPlayer>(), "bulletPrefab", bullet);
+        var unowned = new GameObject("Unowned");
+        foreach (Transform spawnPoint in new[] { prefab.GetComponent<Pickup>().throwPoint, unowned.transform })
+        {
+            PlayerFire fire = spawnPoint.gameObject == unowned ? unowned.AddComponent<PlayerFire>() : prefab.AddComponent<PlayerFire>();
+            Program.Set(fire, "bulletPrefab", bullet.gameObject);
+            Program.Set(fire, "bulletSpawnPoint", spawnPoint);
+        }
+        manager.StartHost();
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Run("Mouse0");
+        Console.SetOut(console);
+
+        Assert.Contains("No authority", log.ToString());
+        // The held gun's, PlayerFire's at the throw point and MyNetworkPlayer's at the player
+        var expected = new[] { HeldGun.bulletSpawnPoints[0].transform.position, Player.GetComponent<Pickup>().throwPoint.position, Player.transform.position };
+        Assert.Equal(expected.Select(p => p.ToString()).OrderBy(p => p), Bullets.Select(b => b.transform.position.ToString()).OrderBy(p => p));
     }
 }
