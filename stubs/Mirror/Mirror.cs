@@ -97,7 +97,7 @@ namespace Mirror
         {
             NetworkServer.active = NetworkClient.active = true;
             NetworkServer.spawned.Clear();
-            foreach (GameObject sceneObject in Engine.objects.Where(g => g.Live && g.GetComponent<NetworkBehaviour>() != null).ToList())
+            foreach (GameObject sceneObject in Engine.All<NetworkBehaviour>().Select(b => b.gameObject).Distinct())
             {
                 NetworkServer.Spawn(sceneObject);
             }
