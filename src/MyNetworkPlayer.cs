@@ -70,8 +70,9 @@ public class MyNetworkPlayer : NetworkBehaviour
             Bullet bulletInstance = Instantiate(
             bulletPrefab,
             transform.position,
-            Quaternion.identity
+            transform.rotation
             );
+            bulletInstance.isLocal = false;
         }
 
         // The send time goes along so the server and others can measure lag.
@@ -87,7 +88,7 @@ public class MyNetworkPlayer : NetworkBehaviour
         Bullet bulletInstance = Instantiate(
         bulletPrefab,
         position,
-        Quaternion.identity
+        transform.rotation
         );
 
         // Every client receives this, including the one that already made its local copy.
@@ -97,8 +98,9 @@ public class MyNetworkPlayer : NetworkBehaviour
     [ClientRpc]
     void RpcFire(Vector3 position, double networkTime)
     {
-        // The owner already spawned its bullet in Fire, so it skips a second copy.
-        if (hasAuthority)
+        // The owner already spawned its bullet in Fire and the server in CmdFire, so both skip a
+        // second copy.
+        if (hasAuthority || isServer)
         {
             return;
         }
@@ -108,8 +110,9 @@ public class MyNetworkPlayer : NetworkBehaviour
         Bullet bulletInstance = Instantiate(
            bulletPrefab,
            position,
-           Quaternion.identity
+           transform.rotation
         );
+        bulletInstance.isLocal = false;
     }
 
 

@@ -16,7 +16,7 @@ public class Pickup : NetworkBehaviour
     private void Update()
     {
         // Key to pickup gun
-        if (Input.GetKeyDown(KeyCode.F) && canPickup && gunToPickUp != null)
+        if (isLocalPlayer && Input.GetKeyDown(KeyCode.F) && canPickup && gunToPickUp != null)
         {
             PickupThing();
         }
@@ -35,7 +35,10 @@ public class Pickup : NetworkBehaviour
     private void OnTriggerExit(Collider other)
     {
         // setting gun to pickup range info
-        canPickup = false;
+        if (other.gameObject.GetComponent<GunPickup>())
+        {
+            canPickup = false;
+        }
     }
 
     [Command]
@@ -53,8 +56,7 @@ public class Pickup : NetworkBehaviour
         // Spawn runs after the block is placed and rotated so clients receive that pose.
         NetworkServer.Spawn(block.gameObject);
 
-        // This destroys only the server copy; gunToPickUp still points at the destroyed object
-        // until another trigger replaces it.
-        Destroy(gunToPickUp.gameObject);
+        // Removes the gun on the server and on every client.
+        NetworkServer.Destroy(gunToPickUp.gameObject);
     }
 }

@@ -13,30 +13,27 @@ public class PlayerFire : NetworkBehaviour
     // the fire rate is used to see how often the player can shoot
     private float fireRate = 1f;
     // To keep track of last time a player shot
-    private float lastFireTime;
+    private float lastFireTime = float.NegativeInfinity;
 
     /// <summary>
-    /// Runs only on the server; clients skip this Update, so mouse input is read on the server's
-    /// machine.
+    /// Runs on clients; the owner's click asks the server for a bullet.
     /// </summary>
-    [Server]
+    [ClientCallback]
     void Update()
     {
         // Shooting in update
-        if (Input.GetMouseButtonDown(0)) {
+        if (hasAuthority && Input.GetMouseButtonDown(0) && Time.time - lastFireTime >= fireRate) {
             SpawnBullet();
+            lastFireTime = Time.time;
         }
-
-        // Set every frame, not just when firing, so fireRate never limits shooting.
-        lastFireTime = Time.time;
     }
 
-    [Server]
+    [Command]
     private void SpawnBullet()
     {
         Debug.Log("CLICK");
         // make sure we can only control the specific player
-        if (!hasAuthority)
+        if (connectionToClient == null)
         {
             Debug.Log("No authority");
             return;

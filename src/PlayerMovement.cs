@@ -37,10 +37,8 @@ public class PlayerMovement : NetworkBehaviour
     private GameObject camPos;
     
     /// <summary>
-    /// A Command runs on the server, so isLocalPlayer and Input below come from the server's
-    /// machine, not the sending client.
+    /// Runs on each client, so only the local player moves, by its own machine's Input.
     /// </summary>
-    [Command]
     void CmdMove()
     {
         if (isLocalPlayer)
@@ -92,13 +90,12 @@ public class PlayerMovement : NetworkBehaviour
     [ClientCallback]
     void Update()
     {
-        // Skips sending the Command when no client connection is active.
+        // Skips moving when no client connection is active.
         if (!NetworkClient.active)
         {
             return;
         }
 
-        // A Command goes out every frame, so the send rate matches the frame rate.
         CmdMove();
 
     }

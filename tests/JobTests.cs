@@ -1,6 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -200,24 +200,22 @@ public class JobTests
         MyNetworkManager manager = Program.Build();
         GameObject prefab = manager.playerPrefab;
         Bullet bullet = Program.Get<Bullet>(prefab.GetComponent<ShootBullets>(), "bulletPrefab");
-        Program.Set(prefab.AddComponent<MyNetworkPlayer>(), "bulletPrefab", bullet);
         var unowned = new GameObject("Unowned");
-        foreach (Transform spawnPoint in new[] { prefab.GetComponent<Pickup>().throwPoint, unowned.transform })
+        foreach (GameObject owner in new[] { prefab, unowned })
         {
-            PlayerFire fire = spawnPoint.gameObject == unowned ? unowned.AddComponent<PlayerFire>() : prefab.AddComponent<PlayerFire>();
+            Program.Set(owner.AddComponent<MyNetworkPlayer>(), "bulletPrefab", bullet);
+            PlayerFire fire = owner.AddComponent<PlayerFire>();
             Program.Set(fire, "bulletPrefab", bullet.gameObject);
-            Program.Set(fire, "bulletSpawnPoint", spawnPoint);
+            Program.Set(fire, "bulletSpawnPoint", owner == prefab ? prefab.GetComponent<Pickup>().throwPoint : owner.transform);
         }
         manager.StartHost();
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        Run("Mouse0");
-        Console.SetOut(console);
+        Run("Mouse X 45, Mouse0");
+        Assert.All(Bullets, b => Near(Player.transform.forward, b.transform.forward));
+        // A remote player's shot reaches the host as a Command, and its Rpc makes no second bullet there.
+        typeof(MyNetworkPlayer).GetMethod("CmdFire", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(unowned.GetComponent<MyNetworkPlayer>(), new object[] { Vector3.up, 0.0 });
 
-        Assert.Contains("No authority", log.ToString());
-        // The held gun's, PlayerFire's at the throw point and MyNetworkPlayer's at the player
-        var expected = new[] { HeldGun.bulletSpawnPoints[0].transform.position, Player.GetComponent<Pickup>().throwPoint.position, Player.transform.position };
+        // The held gun's, PlayerFire's at the throw point, MyNetworkPlayer's at the player and the remote one
+        var expected = new[] { HeldGun.bulletSpawnPoints[0].transform.position, Player.GetComponent<Pickup>().throwPoint.position, Player.transform.position, Vector3.up };
         Assert.Equal(expected.Select(p => p.ToString()).OrderBy(p => p), Bullets.Select(b => b.transform.position.ToString()).OrderBy(p => p));
     }
 }

@@ -49,6 +49,8 @@ namespace Mirror
                 behaviours.ForEach(b => b.OnStartAuthority());
             }
         }
+
+        public static void Destroy(GameObject obj) => UnityEngine.Object.Destroy(obj);
     }
 
     public static class NetworkClient
