@@ -45,16 +45,16 @@ public class Pickup : NetworkBehaviour
     public void PickupThing()
     {
         // spawns a gun similarly to the defualt scripts 
-        var block = Instantiate(gunsToPickUp[GetComponent<ShootBullets>().activeGunNbr], throwPoint.position, Quaternion.identity);
-        block.transform.rotation = throwPoint.rotation;
+        var droppedGun = Instantiate(gunsToPickUp[GetComponent<ShootBullets>().activeGunNbr], throwPoint.position, Quaternion.identity);
+        droppedGun.transform.rotation = throwPoint.rotation;
         // Vector3.forward is world space, so this small push does not follow throwPoint's facing.
-        block.GetComponent<Rigidbody>().AddForce(Vector3.forward * .001f);
+        droppedGun.GetComponent<Rigidbody>().AddForce(Vector3.forward * .001f);
 
         //destroys the gun im holding and changes gun holding
         GetComponent<ShootBullets>().LocalChangeWeapon(gunToPickUp.gunNbr);
 
-        // Spawn runs after the block is placed and rotated so clients receive that pose.
-        NetworkServer.Spawn(block.gameObject);
+        // Spawn runs after the dropped gun is placed and rotated so clients receive that pose.
+        NetworkServer.Spawn(droppedGun.gameObject);
 
         // Removes the gun on the server and on every client.
         NetworkServer.Destroy(gunToPickUp.gameObject);
