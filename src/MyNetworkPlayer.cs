@@ -85,7 +85,7 @@ public class MyNetworkPlayer : NetworkBehaviour
         // Lag is computed here but not used to move the bullet forward.
         double lag = NetworkTime.time - networkTime;
 
-        Bullet bulletInstance = Instantiate(
+        Instantiate(
         bulletPrefab,
         position,
         transform.rotation
