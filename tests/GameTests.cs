@@ -7,7 +7,7 @@ using Xunit;
 // The world is one, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     private static GameObject Player => GameObject.FindGameObjectsWithTag("Player").Single();
     private static GameObject[] Bullets => GameObject.FindGameObjectsWithTag("Bullet");
